@@ -201,15 +201,15 @@ public class Luckybox : MonoBehaviour ,buyspinListener{
 		}else if(ismualoi){
 			ismualoi = false;
 			CallcloseDialogBuySpin();
-			PublicControl.tvmessage = messmualoi;
-			PublicControl.iscallmessage = true;
+			MessagePublic.tvmessage = messmualoi;
+			MessagePublic.iscallmessage = true;
 			ShareNetWork.iCallShop = 2;
 			AutoFade.LoadLevel("Shop",0.5f,0.2f,Color.clear);
 		}else if(ismuathanhcong){
 			ismuathanhcong = false;
 			CallcloseDialogBuySpin();
-			PublicControl.tvmessage = messmuathanhcong;
-			PublicControl.iscallmessage = true;
+			MessagePublic.tvmessage = messmuathanhcong;
+			MessagePublic.iscallmessage = true;
 			tvspin.GetComponent<UILabel>().text = VN.luot+ShareNetWork.player.numspin;
 		}
 	}

@@ -198,8 +198,7 @@ public class MenuControl : MonoBehaviour, bonusnumspinListener, logoutListener, 
 
     /// <summary>
     /// Builds the avatar sprite from the shared Facebook texture, keeping the current sprite's
-    /// rect. If that fails, LoadAvatar is called without StartCoroutine, so that iterator never
-    /// runs.
+    /// rect. If that fails, the picture is loaded again with LoadAvatar.
     /// </summary>
     void GetTexture()
     {
@@ -210,7 +209,7 @@ public class MenuControl : MonoBehaviour, bonusnumspinListener, logoutListener, 
         }
         catch (Exception)
         {
-            LoadAvatar(ShareNetWork.player.nick);
+            StartCoroutine(LoadAvatar(ShareNetWork.player.nick));
         }
     }
 
@@ -430,9 +429,7 @@ public class MenuControl : MonoBehaviour, bonusnumspinListener, logoutListener, 
         {
             if (ShareNetWork.oldthongtin != null && !ShareNetWork.oldthongtin.Equals("0"))
             {
-                // The loop starts at index 1, so the first announcement is never counted in this
-                // branch, though it is counted when nothing has been seen.
-                for (int i = 1; i < ShareNetWork.player.vThongtin.Count; i++)
+                for (int i = 0; i < ShareNetWork.player.vThongtin.Count; i++)
                 {
                     bool iscomin = false;
                     
@@ -475,7 +472,7 @@ public class MenuControl : MonoBehaviour, bonusnumspinListener, logoutListener, 
         {
             if (ShareNetWork.oldkhuyenmai != null && !ShareNetWork.oldkhuyenmai.Equals("0"))
             {
-                for (int i = 1; i < ShareNetWork.player.vKhuyenMai.Count; i++)
+                for (int i = 0; i < ShareNetWork.player.vKhuyenMai.Count; i++)
                 {
                     bool iscombu = false;
                     

@@ -110,7 +110,7 @@ namespace UnityPluginForWindowsPhone
                 this.TCPSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 SocketAsyncEventArgs socketAsyncEventArgs = new SocketAsyncEventArgs();
                 socketAsyncEventArgs.RemoteEndPoint = tcpremoteEndPoint;
-                socketAsyncEventArgs.Completed += delegate (object s, SocketAsyncEventArgs e)
+                EventHandler<SocketAsyncEventArgs> connected = delegate (object s, SocketAsyncEventArgs e)
                 {
                     if (e.SocketError == SocketError.Success)
                     {
@@ -129,7 +129,12 @@ namespace UnityPluginForWindowsPhone
 						ShareNetWork.disconnect = true;
                     }
                 };
-                this.TCPSocket.ConnectAsync(socketAsyncEventArgs);
+                socketAsyncEventArgs.Completed += connected;
+                // A connect that completes at once raises no Completed.
+                if (!this.TCPSocket.ConnectAsync(socketAsyncEventArgs))
+                {
+                    connected(this.TCPSocket, socketAsyncEventArgs);
+                }
             }
             catch
             (Exception ex)
@@ -359,10 +364,9 @@ namespace UnityPluginForWindowsPhone
             {
                 this.UDPSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 SocketAsyncEventArgs socketAsyncEventArgs = new SocketAsyncEventArgs();
-                // Connecting a UDP socket sends nothing. It fixes the default peer, which
-                // sendMessageUDP reads back through RemoteEndPoint.
+                // Connecting a UDP socket sends nothing. It fixes the default peer.
                 socketAsyncEventArgs.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(host), port);
-                socketAsyncEventArgs.Completed +=
+                EventHandler<SocketAsyncEventArgs> connected =
                     delegate(object s, SocketAsyncEventArgs e)
                     {
                         if (e.SocketError == SocketError.Success)
@@ -376,7 +380,13 @@ namespace UnityPluginForWindowsPhone
                         }
                         return;
                     };
-                this.UDPSocket.ConnectAsync(socketAsyncEventArgs);
+                socketAsyncEventArgs.Completed += connected;
+                // A UDP connect can complete at once (Mono's always does), and then no Completed
+                // is raised.
+                if (!this.UDPSocket.ConnectAsync(socketAsyncEventArgs))
+                {
+                    connected(this.UDPSocket, socketAsyncEventArgs);
+                }
             }
             catch 
             {
@@ -554,8 +564,8 @@ namespace UnityPluginForWindowsPhone
                     try
                     {
                         SocketAsyncEventArgs socketAsyncEventArgs = new SocketAsyncEventArgs();
-                        // Sends to the peer fixed by ConnectAsync.
-                        socketAsyncEventArgs.RemoteEndPoint = UDPSocket.RemoteEndPoint;
+                        // The peer given to ConnectAsync; Mono does not keep it in RemoteEndPoint.
+                        socketAsyncEventArgs.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(host), port);
                         socketAsyncEventArgs.Completed += delegate(object s, SocketAsyncEventArgs e)
                         {
                             if (e.SocketError == SocketError.Success)

@@ -1,0 +1,7 @@
+/// <summary>
+/// Answer 99: the server has logged the player out.
+/// </summary>
+public interface logoutListener
+{
+	void donelogout();
+}
