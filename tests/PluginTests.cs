@@ -9,7 +9,7 @@ public class PluginTests : songuoionlineListener
 {
 	bool answered;
 
-	public void donesonguoionline()
+	void songuoionlineListener.donesonguoionline()
 	{
 		answered = true;
 	}

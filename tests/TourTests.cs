@@ -66,7 +66,7 @@ public class TourTests
 		World.push("102 b:1");
 		World.until(() => ShareNetWork.baotri == 1);
 		var old = ShareNetWork.session;
-		ShareNetWork.port = 1919;
+		PlayerPrefs.SetInt("_port", 1919);
 		tour.CallAmerical();
 		World.until(() => ShareNetWork.dstr3 == "con15");
 		Assert.Contains("http /CollectionServices/CoThuPro type=readPort", World.got());
