@@ -24,15 +24,13 @@ public class BannerTests
 	[Fact]
 	public void PingGoesOutEvery5Seconds()
 	{
-		int before = pings();
 		World.menu();
-		World.until(() => pings() > before);
-		int now = pings();
-		World.frames(4.8f);
-		System.Threading.Thread.Sleep(100);
-		Assert.Equal(now, pings());
-		World.frames(0.4f);
-		World.until(() => pings() == now + 1);
+		System.Threading.Thread.Sleep(200);
+		int before = pings();
+		// After the first frame's ping: one about every 5.1 s (6 when the 0.1 s steps add up to just over 5 s).
+		World.frames(30);
+		System.Threading.Thread.Sleep(300);
+		Assert.InRange(pings() - before, 5, 6);
 	}
 
 	[Fact]

@@ -39,6 +39,8 @@ public class PluginTests : songuoionlineListener
 		Session session = new Session("127.0.0.1", ((IPEndPoint)peer.LocalEndpoint).Port);
 		session.ConnectTCP(false);
 		Socket server = peer.AcceptSocket();
+		server.ReceiveTimeout = 5000;
+		World.until(() => session.TCPSocket.Connected);
 
 		Message m = new Message(57);
 		myIO.writeByte(1, m);
@@ -83,12 +85,12 @@ public class PluginTests : songuoionlineListener
 		byte[] text = frame(101, 0, -1, 0, 2, (byte)'h', (byte)'i');
 		byte[] maintenance = frame(102, 0, -1, 1);
 		// A frame split over two chunks arrives whole, once its rest has come.
-		ShareNetWork.session.initmessage(text, 7);
+		ShareNetWork.session.initmessage(text, 12);
 		World.frames(0.1f);
 		Assert.False(MessagePublic.iscallmessage);
-		byte[] rest = new byte[text.Length - 7 + maintenance.Length];
-		Buffer.BlockCopy(text, 7, rest, 0, text.Length - 7);
-		Buffer.BlockCopy(maintenance, 0, rest, text.Length - 7, maintenance.Length);
+		byte[] rest = new byte[text.Length - 12 + maintenance.Length];
+		Buffer.BlockCopy(text, 12, rest, 0, text.Length - 12);
+		Buffer.BlockCopy(maintenance, 0, rest, text.Length - 12, maintenance.Length);
 		// The rest and a second frame in one chunk: both are handled.
 		ShareNetWork.session.initmessage(rest, rest.Length);
 		ShareNetWork.xulymessage();

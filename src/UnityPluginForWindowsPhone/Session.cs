@@ -257,7 +257,9 @@ namespace UnityPluginForWindowsPhone
                         packet[offset] = payload[k];
                         offset++;
                     }
-                    if (this.TCPSocket != null)
+                    // A frame sent while the socket still connects can hold that connect back
+                    // (under Mono for seconds, or for good), so it is not sent.
+                    if (this.TCPSocket != null && this.TCPSocket.Connected)
                     {
                         try
                         {

@@ -225,6 +225,8 @@ namespace GameServer
 			}
 			byte[] body = Encoding.UTF8.GetBytes(text ?? "");
 			context.Response.StatusCode = text == null ? 404 : 200;
+			// A kept-alive connection that the client reuses while it closes can lose a request.
+			context.Response.KeepAlive = false;
 			context.Response.OutputStream.Write(body, 0, body.Length);
 			context.Response.Close();
 		}

@@ -20,6 +20,8 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
+			// Unity's WWW posts its form at once; .NET would first wait for a "100 Continue".
+			ServicePointManager.Expect100Continue = false;
 			UriBuilder target = new UriBuilder(url);
 			string host = Environment.GetEnvironmentVariable("WWW_HOST");
 			if (!string.IsNullOrEmpty(host)) target.Host = host;
