@@ -40,7 +40,7 @@ public class PluginTests : songuoionlineListener
 		session.ConnectTCP(false);
 		Socket server = peer.AcceptSocket();
 		server.ReceiveTimeout = 5000;
-		World.until(() => session.TCPSocket.Connected);
+		World.until(() => ShareNetWork.isConnect);
 
 		Message m = new Message(57);
 		myIO.writeByte(1, m);

@@ -259,7 +259,7 @@ namespace UnityPluginForWindowsPhone
                     }
                     // A frame sent while the socket still connects can hold that connect back
                     // (under Mono for seconds, or for good), so it is not sent.
-                    if (this.TCPSocket != null && this.TCPSocket.Connected)
+                    if (this.TCPSocket != null && ShareNetWork.isConnect)
                     {
                         try
                         {
