@@ -65,7 +65,7 @@ public class PluginTests : songuoionlineListener
 	}
 
 	[Fact]
-	public void UdpMessageIsTrackedInLackUntilTheServerAcknowledgesIt()
+	public void UdpMessageIsTrackedInLackUntilTheServerAcknowledgesItAlsoAfterARefresh()
 	{
 		World.menu();
 		Session session = ShareNetWork.session;
@@ -76,6 +76,10 @@ public class PluginTests : songuoionlineListener
 		Assert.True(session.lack.ContainsKey(m.ID));
 		World.until(() => session.lack.Count == 0);
 		Assert.Contains("udp cmd 57 id " + m.ID, World.got());
+		session.RefreshCloseUDP();
+		session.RefreshConnectUDP();
+		session.sendMessageUDP(m, 1);
+		World.until(() => session.lack.Count == 0);
 	}
 
 	[Fact]

@@ -425,7 +425,7 @@ namespace UnityPluginForWindowsPhone
                     this.UDPSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                     SocketAsyncEventArgs socketAsyncEventArgs = new SocketAsyncEventArgs();
                     socketAsyncEventArgs.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(host), port);
-                    socketAsyncEventArgs.Completed +=
+                    EventHandler<SocketAsyncEventArgs> connected =
                         delegate(object s, SocketAsyncEventArgs e)
                         {
                             if (e.SocketError == SocketError.Success)
@@ -435,7 +435,12 @@ namespace UnityPluginForWindowsPhone
                             }
                             return;
                         };
-                    this.UDPSocket.ConnectAsync(socketAsyncEventArgs);
+                    socketAsyncEventArgs.Completed += connected;
+                    // As in ConnectUDP: a connect that completes at once raises no Completed.
+                    if (!this.UDPSocket.ConnectAsync(socketAsyncEventArgs))
+                    {
+                        connected(this.UDPSocket, socketAsyncEventArgs);
+                    }
                 }
                 catch
                 {
