@@ -60,6 +60,10 @@ public class PluginTests : songuoionlineListener
 		server.Send(frame(57, 0, -2, 0, 0, 0, 1, 0, 0, 0, 2, 0, 0, 0, 3, 0, 0, 0, 4, 0, 0, 0, 5));
 		World.until(() => answered);
 		Assert.Equal(new[] { 1, 2, 3, 4, 5 }, ShareNetWork.player._tournumberplayer);
+
+		// The server closing the connection makes the session connect again.
+		server.Close();
+		World.until(() => peer.Pending());
 		session.setnullTCP();
 		peer.Stop();
 	}

@@ -125,6 +125,9 @@ namespace UnityPluginForWindowsPhone
                     else
                     {
 						myDebug.mDebug(1, " *****************tcp ket noi loi1 !!!!!!!!! ");
+                        // The socket that failed to connect is closed; the field keeps it until
+                        // setnullTCP, so no reconnect starts before then.
+                        ((Socket)s).Close();
                         ShareNetWork.isConnect = false;
 						ShareNetWork.disconnect = true;
                     }
@@ -158,15 +161,15 @@ namespace UnityPluginForWindowsPhone
 						// A new 8192-byte buffer per receive. TCP keeps no message boundaries, so
 						// one queued chunk may hold part of a frame or several frames.
 						socketAsyncEventArgs.SetBuffer(new byte[8192], 0, 8192);
-						socketAsyncEventArgs.Completed +=
+						EventHandler<SocketAsyncEventArgs> received =
 							delegate(object s, SocketAsyncEventArgs e)
 							{
 
-							if (e.SocketError == SocketError.Success)
+							// An empty read is the server closing the connection: it is handled
+							// as an error.
+							if (e.SocketError == SocketError.Success && e.BytesTransferred > 0)
 							{
-								// An empty read queues nothing.
-								if (e.BytesTransferred > 0)
-									initmessage(e.Buffer, e.BytesTransferred);
+								initmessage(e.Buffer, e.BytesTransferred);
 							}
 							else
 							{
@@ -179,7 +182,8 @@ namespace UnityPluginForWindowsPhone
                                     myDebug.mDebug(1, " *****************goi lai tcp !!!!!!!!! ");
 									ShareNetWork.isConnect = false;
 									// Returning here ends this socket's receive loop; the new
-									// connection starts its own.
+									// connection starts its own. The failed socket is closed first.
+									((Socket)s).Close();
 									this.ConnectTCP(true);
 									return;
 								}
@@ -193,7 +197,12 @@ namespace UnityPluginForWindowsPhone
 							this.ReceiveTCP();
 							return;
 							};
-						this.TCPSocket.ReceiveAsync(socketAsyncEventArgs);
+						socketAsyncEventArgs.Completed += received;
+						// A receive that completes at once raises no Completed.
+						if (!this.TCPSocket.ReceiveAsync(socketAsyncEventArgs))
+						{
+							received(this.TCPSocket, socketAsyncEventArgs);
+						}
 					}
 				}
 			}
@@ -216,9 +225,9 @@ namespace UnityPluginForWindowsPhone
                 {
                     payload = null;
                 }
-                // Falls back to raw bytes only when compression makes the data larger; equal size
-                // keeps the compressed form.
-                if (payload != null && payload.Length > message1.getBuffer().getData().Length)
+                // Falls back to raw bytes when compression fails or makes the data larger; equal
+                // size keeps the compressed form.
+                if (payload == null || payload.Length > message1.getBuffer().getData().Length)
                 {
                     payload = message1.getBuffer().getData();
                 }
@@ -457,7 +466,8 @@ namespace UnityPluginForWindowsPhone
                 // Any:0 accepts datagrams from any sender and port.
                 socketAsyncEventArgs.RemoteEndPoint = (new IPEndPoint(IPAddress.Any, 0));
                 socketAsyncEventArgs.SetBuffer(new byte[8192], 0, 8192);
-                socketAsyncEventArgs.Completed += delegate(object s, SocketAsyncEventArgs e)
+                EventHandler<SocketAsyncEventArgs> received = null;
+                received = delegate(object s, SocketAsyncEventArgs e)
                 {
                     try
                     {
@@ -468,15 +478,19 @@ namespace UnityPluginForWindowsPhone
                                 this.initmessageUDP(e.Buffer, e.BytesTransferred);
                                 // The same args object and buffer are reused. initmessageUDP
                                 // copies the datagram before the next receive can overwrite it.
-                                this.UDPSocket.ReceiveFromAsync(socketAsyncEventArgs);
+                                // A receive that completes at once raises no Completed.
+                                if (!this.UDPSocket.ReceiveFromAsync(socketAsyncEventArgs))
+                                {
+                                    received(this.UDPSocket, socketAsyncEventArgs);
+                                }
                             }
                         }
                         else
                         if (e.SocketError == SocketError.TryAgain || e.SocketError == SocketError.IOPending)
                         {
-                            if (this.UDPSocket != null)
+                            if (this.UDPSocket != null && !this.UDPSocket.ReceiveFromAsync(socketAsyncEventArgs))
                             {
-                                this.UDPSocket.ReceiveFromAsync(socketAsyncEventArgs);
+                                received(this.UDPSocket, socketAsyncEventArgs);
                             }
                         }
                     }
@@ -486,9 +500,10 @@ namespace UnityPluginForWindowsPhone
                     }
                     return;
                 };
-                if (this.UDPSocket != null)
+                socketAsyncEventArgs.Completed += received;
+                if (this.UDPSocket != null && !this.UDPSocket.ReceiveFromAsync(socketAsyncEventArgs))
                 {
-                    this.UDPSocket.ReceiveFromAsync(socketAsyncEventArgs);
+                    received(this.UDPSocket, socketAsyncEventArgs);
                 }
 
             }
@@ -530,7 +545,7 @@ namespace UnityPluginForWindowsPhone
             {
                 payload = null;
             }
-            if (payload != null && payload.Length > message1.getBuffer().getData().Length)
+            if (payload == null || payload.Length > message1.getBuffer().getData().Length)
             {
                 payload = message1.getBuffer().getData();
             }
