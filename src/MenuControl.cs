@@ -1386,16 +1386,23 @@ public class MenuControl : MonoBehaviour, bonusnumspinListener, logoutListener, 
     }
 
     /// <summary>
-    /// Logout listener callback; the login frame itself is shown from Update.
+    /// Logout listener callback; the login frame itself is shown from Update. The reply stops the
+    /// 5 second reconnect that the back key armed.
     /// </summary>
     public void donelogout()
     {
         isLogout = true;
+        isreconnectdi = false;
     }
 
+    /// <summary>
+    /// The answer came, so the 20 second join timeouts are stopped.
+    /// </summary>
     public void donesonguoionline()
     {
         iscall8ball = true;
+        isdangvaosimpleplay = false;
+        isdangvaotournament = false;
     }
 
     /// <summary>

@@ -35,6 +35,10 @@ public class MenuTests
 		menu.CallPlaySimple();
 		World.until(() => World.named("FrameSimple").activeSelf);
 		Assert.Contains("tcp cmd 57 id -2 payload 00", World.got());
+		// The answer stopped the 20 second timeout: the connection stays.
+		var old = ShareNetWork.session;
+		World.frames(21);
+		Assert.Same(old, ShareNetWork.session);
 
 		menu = World.menu();
 		menu.CallPlayTour();
@@ -135,24 +139,28 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void BackKeyLogsOutThenReconnectsAfter5Seconds()
+	public void BackKeyLogsOutAndWithoutAnAnswerReconnectsAfter5Seconds()
 	{
 		MenuControl menu = World.menu();
 		Input.PressKey(KeyCode.Escape);
 		World.until(() => menu.FrameLogin.activeSelf);
 		Assert.Contains("tcp cmd 99 id -2 payload 00-00-03-E9", World.got());
+		// The answer came: the connection stays.
 		var old = ShareNetWork.session;
 		World.frames(5.1f);
-		Assert.Equal("con19", ShareNetWork.dstr3);
-		World.until(() => ShareNetWork.session != old && ShareNetWork.isConnect);
+		Assert.Same(old, ShareNetWork.session);
 
 		// With the connection down (a connect that failed) no answer can come: the login frame
-		// shows at once.
+		// shows at once, and 5 seconds later a new connection is made.
 		menu = World.menu();
 		ShareNetWork.disconnect = true;
 		Input.PressKey(KeyCode.Escape);
 		World.frames(0.2f);
 		Assert.True(menu.FrameLogin.activeSelf);
+		old = ShareNetWork.session;
+		World.frames(5f);
+		Assert.Equal("con19", ShareNetWork.dstr3);
+		World.until(() => ShareNetWork.session != old && ShareNetWork.isConnect);
 	}
 
 	[Fact]
