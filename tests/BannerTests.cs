@@ -29,6 +29,8 @@ public class BannerTests
 		int before = pings();
 		// After the first frame's ping: one about every 5.1 s (6 when the 0.1 s steps add up to just over 5 s).
 		World.frames(30);
+		// Mono finishes the sends in the background, at times some 300 ms later.
+		for (int i = 0; i < 250 && pings() - before < 5; i++) System.Threading.Thread.Sleep(20);
 		System.Threading.Thread.Sleep(300);
 		Assert.InRange(pings() - before, 5, 6);
 	}
