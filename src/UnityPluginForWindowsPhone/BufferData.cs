@@ -24,21 +24,21 @@ namespace UnityPluginForWindowsPhone
             this.position = 0;
         }
 
-        public BufferData(byte[] abyte0)
+        public BufferData(byte[] data)
         {
-            this.array = abyte0;
+            this.array = data;
             this.position = 0;
-            this.length = abyte0.Length;
+            this.length = data.Length;
         }
 
-        public void writeByte(byte byte0)
+        public void writeByte(byte value)
         {
             // The array is never grown here, so callers must reserve room with ensureAvail first
             // or this throws IndexOutOfRangeException.
-            this.array[this.position++] = byte0;
+            this.array[this.position++] = value;
             // Running XOR of every byte written since the last reset. For example, 0x0F then 0x03
             // gives 0x0C.
-            this.paritybit = (byte)(this.paritybit ^ byte0);
+            this.paritybit = (byte)(this.paritybit ^ value);
             this.updateLength();
         }
 
@@ -61,12 +61,12 @@ namespace UnityPluginForWindowsPhone
         }
 
         /// <summary>
-        /// Grows to exactly position + ii, with no spare room, and copies only the first length
-        /// bytes. For example, position 5, ii 3 and capacity 6 give a new array of 8.
+        /// Grows to exactly position + count, with no spare room, and copies only the first length
+        /// bytes. For example, position 5, count 3 and capacity 6 give a new array of 8.
         /// </summary>
-        public void ensureAvail(int ii)
+        public void ensureAvail(int count)
         {
-            int needed = this.position + ii;
+            int needed = this.position + count;
             if (needed > this.array.Length)
             {
                 byte[] newArray = new byte[needed];
@@ -75,10 +75,10 @@ namespace UnityPluginForWindowsPhone
             }
         }
 
-        public void writeBytes(byte[] abyte0, int i, int j)
+        public void writeBytes(byte[] data, int offset, int count)
         {
-            System.Array.Copy(abyte0, i, this.array, this.position, j);
-            this.position += j;
+            System.Array.Copy(data, offset, this.array, this.position, count);
+            this.position += count;
             this.updateLength();
         }
 
@@ -99,11 +99,11 @@ namespace UnityPluginForWindowsPhone
             return this.readparitybit;
         }
 
-        public byte[] readBytes(int i)
+        public byte[] readBytes(int count)
         {
-            byte[] result = new byte[i];
-            System.Array.Copy(this.array, this.position, result, 0, i);
-            this.position += i;
+            byte[] result = new byte[count];
+            System.Array.Copy(this.array, this.position, result, 0, count);
+            this.position += count;
             return result;
         }
 
@@ -125,9 +125,9 @@ namespace UnityPluginForWindowsPhone
             return this.position;
         }
 
-        public void setPosition(int i)
+        public void setPosition(int position)
         {
-            this.position = i;
+            this.position = position;
         }
 
         public int getCapacity()

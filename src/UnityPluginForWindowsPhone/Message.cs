@@ -20,24 +20,24 @@ namespace UnityPluginForWindowsPhone
 		{
 		}
 
-		public Message(byte byte0)
+		public Message(byte cmd)
 		{
-			this.command_action = byte0;
+			this.command_action = cmd;
 			this.buffer_data = new BufferData();
 		}
 
-		public Message(byte byte0, byte[] abyte0, int ack)
+		public Message(byte cmd, byte[] data, int ack)
 		{
 			this.ID = ack;
-			this.command_action = byte0;
-			this.buffer_data = new BufferData(abyte0);
+			this.command_action = cmd;
+			this.buffer_data = new BufferData(data);
 		}
 
-        public Message(byte byte0, byte[] abyte0, int ack, int dodaidata)
+        public Message(byte cmd, byte[] data, int ack, int dodaidata)
         {
             this.ID = ack;
-            this.command_action = byte0;
-            this.buffer_data = new BufferData(abyte0);
+            this.command_action = cmd;
+            this.buffer_data = new BufferData(data);
             this.dodaidata = dodaidata;
         }
 
@@ -80,9 +80,9 @@ namespace UnityPluginForWindowsPhone
 			return this.idack;
 		}
 
-		protected void setCmd(byte byte0)
+		protected void setCmd(byte cmd)
 		{
-			this.command_action = byte0;
+			this.command_action = cmd;
 		}
 	}
 }

@@ -9,9 +9,9 @@ namespace UnityPluginForWindowsPhone
 		/// <summary>
 		/// Writes nothing for any level; level 1 reaches an empty branch.
 		/// </summary>
-		public static void mDebug(int i, string str)
+		public static void mDebug(int level, string text)
 		{
-			if (i == 1)
+			if (level == 1)
 			{
 			}
 		}

@@ -8,10 +8,10 @@ namespace UnityPluginForWindowsPhone
 	/// </summary>
 	public class myIO
 	{
-		public static void writeByte(byte byte0, Message message)
+		public static void writeByte(byte value, Message message)
 		{
 			message.getBuffer().ensureAvail(1);
-			message.getBuffer().writeByte(byte0);
+			message.getBuffer().writeByte(value);
 		}
 
 		public static void writeInt(int i, Message message)
