@@ -158,9 +158,9 @@ namespace UnityPluginForWindowsPhone
 					{
 						SocketAsyncEventArgs socketAsyncEventArgs = new SocketAsyncEventArgs();
 						socketAsyncEventArgs.RemoteEndPoint = this.TCPSocket.RemoteEndPoint;
-						// A new 8192-byte buffer per receive. TCP keeps no message boundaries, so
+						// A new buffer of MAX_BUFFER_SIZE bytes per receive. TCP keeps no message boundaries, so
 						// one queued chunk may hold part of a frame or several frames.
-						socketAsyncEventArgs.SetBuffer(new byte[8192], 0, 8192);
+						socketAsyncEventArgs.SetBuffer(new byte[MAX_BUFFER_SIZE], 0, MAX_BUFFER_SIZE);
 						EventHandler<SocketAsyncEventArgs> received =
 							delegate(object s, SocketAsyncEventArgs e)
 							{
@@ -177,7 +177,7 @@ namespace UnityPluginForWindowsPhone
 								// Reconnects only when the disconnect was not requested. CloseTCP
 								// and setnullTCP set disconnect first, so an error after a
 								// deliberate close does not reconnect.
-								if ((!ShareNetWork.disconnect))
+								if (!ShareNetWork.disconnect)
 								{
                                     myDebug.mDebug(1, " *****************goi lai tcp !!!!!!!!! ");
 									ShareNetWork.isConnect = false;
@@ -212,14 +212,14 @@ namespace UnityPluginForWindowsPhone
 			}
         }
 
-        public void sendMessageTCP(Message message1)
+        public void sendMessageTCP(Message message)
         {
             // TCP frames always carry ack id -2 and are never added to lack.
-            message1.setIDAck(-2);
+            message.setIDAck(-2);
                 byte[] payload = null;
                 try
                 {
-                    payload = QuickLZ.compress(message1.getBuffer().getData(), 3);
+                    payload = QuickLZ.compress(message.getBuffer().getData(), 3);
                 }
                 catch (Exception)
                 {
@@ -227,17 +227,15 @@ namespace UnityPluginForWindowsPhone
                 }
                 // Falls back to raw bytes when compression fails or makes the data larger; equal
                 // size keeps the compressed form.
-                if (payload == null || payload.Length > message1.getBuffer().getData().Length)
+                if (payload == null || payload.Length > message.getBuffer().getData().Length)
                 {
-                    payload = message1.getBuffer().getData();
+                    payload = message.getBuffer().getData();
                 }
                 else
                 {
-                    message1.quicklz = 1;
+                    message.quicklz = 1;
                 }
-                byte[] cmd = new byte[1];
-                cmd[0] = message1.getCmd();
-                byte[] idAck = message1.getIDAack();
+                byte[] idAck = message.getIDAack();
                 int offset = 0;
                 // An empty payload sends nothing at all.
                 if (payload.Length > 0)
@@ -246,9 +244,9 @@ namespace UnityPluginForWindowsPhone
                     // 10 header bytes: cmd, flag, 4 id bytes and 4 length bytes. For example, a
                     // 20-byte payload gives a 30-byte packet whose length field holds 20.
                     byte[] packet = new byte[10 + payloadLength];
-                    packet[offset] = cmd[0];
+                    packet[offset] = message.getCmd();
                     offset++;
-                    packet[offset] = message1.quicklz;
+                    packet[offset] = message.quicklz;
                     offset++;
                     for (int i = 0; i < 4; i++)
                     {
@@ -465,7 +463,7 @@ namespace UnityPluginForWindowsPhone
                 SocketAsyncEventArgs socketAsyncEventArgs = new SocketAsyncEventArgs();
                 // Any:0 accepts datagrams from any sender and port.
                 socketAsyncEventArgs.RemoteEndPoint = (new IPEndPoint(IPAddress.Any, 0));
-                socketAsyncEventArgs.SetBuffer(new byte[8192], 0, 8192);
+                socketAsyncEventArgs.SetBuffer(new byte[MAX_BUFFER_SIZE_UDP], 0, MAX_BUFFER_SIZE_UDP);
                 EventHandler<SocketAsyncEventArgs> received = null;
                 received = delegate(object s, SocketAsyncEventArgs e)
                 {
@@ -514,7 +512,7 @@ namespace UnityPluginForWindowsPhone
             }
         }
 
-        public void sendMessageUDP(Message message1, int ack)
+        public void sendMessageUDP(Message message, int ack)
         {
 
             // ack 1 takes the next sequence id; for example, ID 5 tags the message 5 and leaves ID
@@ -522,48 +520,46 @@ namespace UnityPluginForWindowsPhone
             // setIDAck.
             if (ack == 1)
             {
-                message1.setIDAck(ID++);
+                message.setIDAck(ID++);
             }
             else if (ack == 0)
             {
-                message1.setIDAck(-1);
+                message.setIDAck(-1);
             }
 
             // Only non-negative ids are tracked, with their send time. The ContainsKey check stops
             // Add from throwing on a repeated id, so the first entry is kept.
-            if ((!this.lack.ContainsKey(message1.ID))&&(message1.ID >=0))
+            if ((!this.lack.ContainsKey(message.ID))&&(message.ID >=0))
               {
-                  this.lack.Add(message1.ID, new Ack(message1, DateTime.Now, message1.ID));
+                  this.lack.Add(message.ID, new Ack(message, DateTime.Now, message.ID));
               }
 
             byte[] payload = null;
             try
             {
-                payload = QuickLZ.compress(message1.getBuffer().getData(), 3);
+                payload = QuickLZ.compress(message.getBuffer().getData(), 3);
             }
             catch (Exception)
             {
                 payload = null;
             }
-            if (payload == null || payload.Length > message1.getBuffer().getData().Length)
+            if (payload == null || payload.Length > message.getBuffer().getData().Length)
             {
-                payload = message1.getBuffer().getData();
+                payload = message.getBuffer().getData();
             }
             else
             {
-                message1.quicklz = 1;
+                message.quicklz = 1;
             }
-            byte[] cmd = new byte[1];
-            cmd[0] = message1.getCmd();
-            byte[] idAck = message1.getIDAack();
+            byte[] idAck = message.getIDAack();
             int offset = 0;
             if (payload.Length > 0)
             {
                 int payloadLength = payload.Length;
                 byte[] packet = new byte[10 + payloadLength];
-                packet[offset] = cmd[0];
+                packet[offset] = message.getCmd();
                 offset++;
-                packet[offset] = message1.quicklz;
+                packet[offset] = message.quicklz;
                 offset++;
                 for (int i = 0; i < 4; i++)
                 {
@@ -598,7 +594,7 @@ namespace UnityPluginForWindowsPhone
                             return;
                         };
                         socketAsyncEventArgs.SetBuffer(packet, 0, packet.Length);
-                        bool async = this.UDPSocket.SendToAsync(socketAsyncEventArgs);
+                        this.UDPSocket.SendToAsync(socketAsyncEventArgs);
                     }
                     catch (Exception e)
                     {
