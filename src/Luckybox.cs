@@ -130,17 +130,17 @@ public class Luckybox : MonoBehaviour ,buyspinListener{
 		ihavejustspinnedluckybox.text=LanguageScene.ihavejustspinnedluckybox;
 		reward.text=VN.nhanthuong;
 		if(ShareNetWork.getVip(ShareNetWork.player.vip)==0){
-			sStar.gameObject.GetComponent<UISprite>().spriteName="star";
+			sStar.GetComponent<UISprite>().spriteName="star";
 		}else if(ShareNetWork.getVip(ShareNetWork.player.vip)==1){
-			sStar.gameObject.GetComponent<UISprite>().spriteName="star_1bronze";
+			sStar.GetComponent<UISprite>().spriteName="star_1bronze";
 		}else if(ShareNetWork.getVip(ShareNetWork.player.vip)==2){
-			sStar.gameObject.GetComponent<UISprite>().spriteName="star_2silver";
+			sStar.GetComponent<UISprite>().spriteName="star_2silver";
 		}else if(ShareNetWork.getVip(ShareNetWork.player.vip)==3){
-			sStar.gameObject.GetComponent<UISprite>().spriteName="star_3Gold";
+			sStar.GetComponent<UISprite>().spriteName="star_3Gold";
 		}else if(ShareNetWork.getVip(ShareNetWork.player.vip)==4){
-			sStar.gameObject.GetComponent<UISprite>().spriteName="star_4Diamond";
+			sStar.GetComponent<UISprite>().spriteName="star_4Diamond";
 		}else if(ShareNetWork.getVip(ShareNetWork.player.vip)==5){
-			sStar.gameObject.GetComponent<UISprite>().spriteName="star_5Platinum";
+			sStar.GetComponent<UISprite>().spriteName="star_5Platinum";
 		}
 	}
 	
@@ -162,8 +162,8 @@ public class Luckybox : MonoBehaviour ,buyspinListener{
 		tvchip.GetComponent<UILabel>().text = ""+ShareNetWork.player.moneys;
 		tvspin.GetComponent<UILabel>().text = VN.luot+ShareNetWork.player.numspin;
 			
-		float gocquay = (ShareNetWork.player.record.getXp()-ShareNetWork.player.MaxOldXp)*1f/(ShareNetWork.player.MaxXp-ShareNetWork.player.MaxOldXp);
-		sBlue.transform.localScale=new Vector3(gocquay,sBlue.transform.localScale.y,sBlue.transform.localScale.z);
+		float xpprogress = (ShareNetWork.player.record.getXp()-ShareNetWork.player.MaxOldXp)*1f/(ShareNetWork.player.MaxXp-ShareNetWork.player.MaxOldXp);
+		sBlue.transform.localScale=new Vector3(xpprogress,sBlue.transform.localScale.y,sBlue.transform.localScale.z);
 		
 		if(ShareNative.textFb2 != null && ShareNetWork.player.ilogin == 0){
 			GetTexture();	
@@ -182,17 +182,17 @@ public class Luckybox : MonoBehaviour ,buyspinListener{
 	}
 	
 	void GetTexture(){
-		UI2DSprite temptexture = sAvatar.GetComponent<UI2DSprite>();
-		temptexture.sprite2D = UnityEngine.Sprite.Create(ShareNative.textFb2 , temptexture.sprite2D.rect, new Vector2(0.5f, 0.5f));
+		UI2DSprite avatar = sAvatar.GetComponent<UI2DSprite>();
+		avatar.sprite2D = UnityEngine.Sprite.Create(ShareNative.textFb2 , avatar.sprite2D.rect, new Vector2(0.5f, 0.5f));
 	}
 	
 	IEnumerator LoadAvatar(string uid) {
-		WWW url = new WWW("https://graph.facebook.com/"+uid+"/picture?height=145&type=normal&width=145");
-		yield return url;
+		WWW www = new WWW("https://graph.facebook.com/"+uid+"/picture?height=145&type=normal&width=145");
+		yield return www;
 		ShareNative.textFb2 = new Texture2D(145, 145,TextureFormat.DXT1, false);
 		
 		GetTexture();
-		url.LoadImageIntoTexture(ShareNative.textFb2);
+		www.LoadImageIntoTexture(ShareNative.textFb2);
 	}
 	
 	void Update () {
@@ -250,7 +250,7 @@ public class Luckybox : MonoBehaviour ,buyspinListener{
 					}
 					isshowdialog = false;
 					isstartspin = false;
-					Message mess = new Message((byte) 69);
+					Message mess = new Message(69);
 					myIO.writeByte(0,mess);
 					myIO.writeInt(ShareNetWork.player.numspin,mess);
 					ShareNetWork.session.sendMessageTCP(mess);
@@ -260,7 +260,7 @@ public class Luckybox : MonoBehaviour ,buyspinListener{
 					
 					money = ShareNetWork.player.moneys;
 					moneyspined = valueitemnum[vi_tri_item_nhan_duoc];
-					Message mess = new Message((byte) 69);
+					Message mess = new Message(69);
 					myIO.writeByte(1,mess);
 					myIO.writeInt(ShareNetWork.player.numspin,mess);
 					myIO.writeLong(moneyspined,mess);
@@ -345,10 +345,10 @@ public class Luckybox : MonoBehaviour ,buyspinListener{
 			sButtonStart.GetComponent<BoxCollider>().enabled = false;
 			sButtonStart.GetComponent<UISprite>().spriteName = "button_un";
 			
-			System.Random ar = new System.Random();
-			int num = ar.Next(1,1958);
+			System.Random random = new System.Random();
+			int num = random.Next(1,1958);
 			float itemnum = getnumitem(num)+0.4f;
-			gocquay =-(ar.Next(6,9)*360+(374.4f-(itemnum*14.4f-7.2f)));
+			gocquay =-(random.Next(6,9)*360+(374.4f-(itemnum*goc_item-7.2f)));
 
 			tong_goc_quay_duoc = 0;
 			van_toc_quay = Mathf.Sqrt(2*gia_toc_quay*Mathf.Abs(gocquay)) ;
@@ -403,7 +403,7 @@ public class Luckybox : MonoBehaviour ,buyspinListener{
 			AutoFade.LoadLevel("Shop",0.5f,0.2f,Color.clear);
 			return;
 		}
-		Message mess = new Message((byte) 71);
+		Message mess = new Message(71);
 		myIO.writeInt(1,mess);
 		ShareNetWork.session.itsMessenger.setBuySpinListener(this);
 		ShareNetWork.session.sendMessageTCP(mess);
@@ -415,7 +415,7 @@ public class Luckybox : MonoBehaviour ,buyspinListener{
 			AutoFade.LoadLevel("Shop",0.5f,0.2f,Color.clear);
 			return;
 		}
-		Message mess = new Message((byte) 71);
+		Message mess = new Message(71);
 		myIO.writeInt(10,mess);
 		ShareNetWork.session.itsMessenger.setBuySpinListener(this);
 		ShareNetWork.session.sendMessageTCP(mess);
