@@ -202,10 +202,10 @@ public class MenuControl : MonoBehaviour, bonusnumspinListener, logoutListener, 
     /// </summary>
     void GetTexture()
     {
-        UI2DSprite a = sAvatar.GetComponent<UI2DSprite>();
+        UI2DSprite avatar = sAvatar.GetComponent<UI2DSprite>();
         try
         {
-            a.sprite2D = Sprite.Create(ShareNative.textFb2, a.sprite2D.rect, new Vector2(0.5f, 0.5f));
+            avatar.sprite2D = Sprite.Create(ShareNative.textFb2, avatar.sprite2D.rect, new Vector2(0.5f, 0.5f));
         }
         catch (Exception)
         {
@@ -219,11 +219,11 @@ public class MenuControl : MonoBehaviour, bonusnumspinListener, logoutListener, 
     /// </summary>
     IEnumerator LoadAvatar(string uid)
     {
-        WWW url = new WWW("https://graph.facebook.com/" + uid + "/picture?height=145&type=normal&width=145");
-        yield return url;
+        WWW www = new WWW("https://graph.facebook.com/" + uid + "/picture?height=145&type=normal&width=145");
+        yield return www;
         ShareNative.textFb2 = new Texture2D(128, 128, TextureFormat.DXT1, true);
         GetTexture();
-        url.LoadImageIntoTexture(ShareNative.textFb2);
+        www.LoadImageIntoTexture(ShareNative.textFb2);
     }
 
     /// <summary>
@@ -755,30 +755,30 @@ public class MenuControl : MonoBehaviour, bonusnumspinListener, logoutListener, 
             EnableButtonScroll();
         }
 
-        float x1 = ViewCamera.transform.position.x;
+        float xCamera = ViewCamera.transform.position.x;
         float xSimple = Simple.transform.position.x;
         float xTour = Tour.transform.position.x;
         float xLuckybox = Luckybox.transform.position.x;
         float xChallenge = Challenge.transform.position.x;
         float xSocial = Social.transform.position.x;
 
-        if (Math.Abs(x1 - xSimple) < Math.Abs(x1 - xTour) && Math.Abs(x1 - xSimple) < Math.Abs(x1 - xLuckybox) && Math.Abs(x1 - xSimple) < Math.Abs(x1 - xChallenge) && Math.Abs(x1 - xSimple) < Math.Abs(x1 - xSocial))
+        if (Math.Abs(xCamera - xSimple) < Math.Abs(xCamera - xTour) && Math.Abs(xCamera - xSimple) < Math.Abs(xCamera - xLuckybox) && Math.Abs(xCamera - xSimple) < Math.Abs(xCamera - xChallenge) && Math.Abs(xCamera - xSimple) < Math.Abs(xCamera - xSocial))
         {
             currView = 0;
         }
-        else if (Math.Abs(x1 - xTour) < Math.Abs(x1 - xSimple) && Math.Abs(x1 - xTour) < Math.Abs(x1 - xLuckybox) && Math.Abs(x1 - xTour) < Math.Abs(x1 - xChallenge) && Math.Abs(x1 - xTour) < Math.Abs(x1 - xSocial))
+        else if (Math.Abs(xCamera - xTour) < Math.Abs(xCamera - xSimple) && Math.Abs(xCamera - xTour) < Math.Abs(xCamera - xLuckybox) && Math.Abs(xCamera - xTour) < Math.Abs(xCamera - xChallenge) && Math.Abs(xCamera - xTour) < Math.Abs(xCamera - xSocial))
         {
             currView = 1;
         }
-        else if (Math.Abs(x1 - xLuckybox) < Math.Abs(x1 - xSimple) && Math.Abs(x1 - xLuckybox) < Math.Abs(x1 - xTour) && Math.Abs(x1 - xLuckybox) < Math.Abs(x1 - xChallenge) && Math.Abs(x1 - xLuckybox) < Math.Abs(x1 - xSocial))
+        else if (Math.Abs(xCamera - xLuckybox) < Math.Abs(xCamera - xSimple) && Math.Abs(xCamera - xLuckybox) < Math.Abs(xCamera - xTour) && Math.Abs(xCamera - xLuckybox) < Math.Abs(xCamera - xChallenge) && Math.Abs(xCamera - xLuckybox) < Math.Abs(xCamera - xSocial))
         {
             currView = 2;
         }
-        else if (Math.Abs(x1 - xChallenge) < Math.Abs(x1 - xSimple) && Math.Abs(x1 - xChallenge) < Math.Abs(x1 - xLuckybox) && Math.Abs(x1 - xChallenge) < Math.Abs(x1 - xTour) && Math.Abs(x1 - xChallenge) < Math.Abs(x1 - xSocial))
+        else if (Math.Abs(xCamera - xChallenge) < Math.Abs(xCamera - xSimple) && Math.Abs(xCamera - xChallenge) < Math.Abs(xCamera - xLuckybox) && Math.Abs(xCamera - xChallenge) < Math.Abs(xCamera - xTour) && Math.Abs(xCamera - xChallenge) < Math.Abs(xCamera - xSocial))
         {
             currView = 3;
         }
-        else if (Math.Abs(x1 - xSocial) < Math.Abs(x1 - xSimple) && Math.Abs(x1 - xSocial) < Math.Abs(x1 - xLuckybox) && Math.Abs(x1 - xSocial) < Math.Abs(x1 - xTour) && Math.Abs(x1 - xSocial) < Math.Abs(x1 - xChallenge))
+        else if (Math.Abs(xCamera - xSocial) < Math.Abs(xCamera - xSimple) && Math.Abs(xCamera - xSocial) < Math.Abs(xCamera - xLuckybox) && Math.Abs(xCamera - xSocial) < Math.Abs(xCamera - xTour) && Math.Abs(xCamera - xSocial) < Math.Abs(xCamera - xChallenge))
         {
             currView = 4;
         }
@@ -824,30 +824,30 @@ public class MenuControl : MonoBehaviour, bonusnumspinListener, logoutListener, 
             EnableButtonScroll();
         }
 
-        float x1 = ViewCamera.transform.position.x;
+        float xCamera = ViewCamera.transform.position.x;
         float xSimple = Simple.transform.position.x;
         float xTour = Tour.transform.position.x;
         float xLuckybox = Luckybox.transform.position.x;
         float xChallenge = Challenge.transform.position.x;
         float xSocial = Social.transform.position.x;
 
-        if (Math.Abs(x1 - xSimple) < Math.Abs(x1 - xTour) && Math.Abs(x1 - xSimple) < Math.Abs(x1 - xLuckybox) && Math.Abs(x1 - xSimple) < Math.Abs(x1 - xChallenge) && Math.Abs(x1 - xSimple) < Math.Abs(x1 - xSocial))
+        if (Math.Abs(xCamera - xSimple) < Math.Abs(xCamera - xTour) && Math.Abs(xCamera - xSimple) < Math.Abs(xCamera - xLuckybox) && Math.Abs(xCamera - xSimple) < Math.Abs(xCamera - xChallenge) && Math.Abs(xCamera - xSimple) < Math.Abs(xCamera - xSocial))
         {
             currView = 0;
         }
-        else if (Math.Abs(x1 - xTour) < Math.Abs(x1 - xSimple) && Math.Abs(x1 - xTour) < Math.Abs(x1 - xLuckybox) && Math.Abs(x1 - xTour) < Math.Abs(x1 - xChallenge) && Math.Abs(x1 - xTour) < Math.Abs(x1 - xSocial))
+        else if (Math.Abs(xCamera - xTour) < Math.Abs(xCamera - xSimple) && Math.Abs(xCamera - xTour) < Math.Abs(xCamera - xLuckybox) && Math.Abs(xCamera - xTour) < Math.Abs(xCamera - xChallenge) && Math.Abs(xCamera - xTour) < Math.Abs(xCamera - xSocial))
         {
             currView = 1;
         }
-        else if (Math.Abs(x1 - xLuckybox) < Math.Abs(x1 - xSimple) && Math.Abs(x1 - xLuckybox) < Math.Abs(x1 - xTour) && Math.Abs(x1 - xLuckybox) < Math.Abs(x1 - xChallenge) && Math.Abs(x1 - xLuckybox) < Math.Abs(x1 - xSocial))
+        else if (Math.Abs(xCamera - xLuckybox) < Math.Abs(xCamera - xSimple) && Math.Abs(xCamera - xLuckybox) < Math.Abs(xCamera - xTour) && Math.Abs(xCamera - xLuckybox) < Math.Abs(xCamera - xChallenge) && Math.Abs(xCamera - xLuckybox) < Math.Abs(xCamera - xSocial))
         {
             currView = 2;
         }
-        else if (Math.Abs(x1 - xChallenge) < Math.Abs(x1 - xSimple) && Math.Abs(x1 - xChallenge) < Math.Abs(x1 - xLuckybox) && Math.Abs(x1 - xChallenge) < Math.Abs(x1 - xTour) && Math.Abs(x1 - xChallenge) < Math.Abs(x1 - xSocial))
+        else if (Math.Abs(xCamera - xChallenge) < Math.Abs(xCamera - xSimple) && Math.Abs(xCamera - xChallenge) < Math.Abs(xCamera - xLuckybox) && Math.Abs(xCamera - xChallenge) < Math.Abs(xCamera - xTour) && Math.Abs(xCamera - xChallenge) < Math.Abs(xCamera - xSocial))
         {
             currView = 3;
         }
-        else if (Math.Abs(x1 - xSocial) < Math.Abs(x1 - xSimple) && Math.Abs(x1 - xSocial) < Math.Abs(x1 - xLuckybox) && Math.Abs(x1 - xSocial) < Math.Abs(x1 - xTour) && Math.Abs(x1 - xSocial) < Math.Abs(x1 - xChallenge))
+        else if (Math.Abs(xCamera - xSocial) < Math.Abs(xCamera - xSimple) && Math.Abs(xCamera - xSocial) < Math.Abs(xCamera - xLuckybox) && Math.Abs(xCamera - xSocial) < Math.Abs(xCamera - xTour) && Math.Abs(xCamera - xSocial) < Math.Abs(xCamera - xChallenge))
         {
             currView = 4;
         }

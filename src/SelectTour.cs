@@ -222,40 +222,40 @@ public class SelectTour : MonoBehaviour {
 	
 	private void initcurrentView() {
 		float subViewCamera=ViewCamera.transform.position.x;
-		float subMenu=sWorld.transform.position.x;
-		float subYahu=sChina.transform.position.x;
-		float subDisValues=sIndia.transform.position.x;
+		float subWorld=sWorld.transform.position.x;
+		float subChina=sChina.transform.position.x;
+		float subIndia=sIndia.transform.position.x;
 		float subGerMan=sGerMan.transform.position.x;
-		float subSport=sAmerica.transform.position.x;
+		float subAmerica=sAmerica.transform.position.x;
 		
-		if(System.Math.Abs(subViewCamera-subMenu)<System.Math.Abs(subViewCamera-subYahu) && 
-			System.Math.Abs(subViewCamera-subMenu)<System.Math.Abs(subViewCamera-subDisValues) &&
-			System.Math.Abs(subViewCamera-subMenu)<System.Math.Abs(subViewCamera-subGerMan) &&
-			System.Math.Abs(subViewCamera-subMenu)<System.Math.Abs(subViewCamera-subSport)) {
+		if(System.Math.Abs(subViewCamera-subWorld)<System.Math.Abs(subViewCamera-subChina) && 
+			System.Math.Abs(subViewCamera-subWorld)<System.Math.Abs(subViewCamera-subIndia) &&
+			System.Math.Abs(subViewCamera-subWorld)<System.Math.Abs(subViewCamera-subGerMan) &&
+			System.Math.Abs(subViewCamera-subWorld)<System.Math.Abs(subViewCamera-subAmerica)) {
 				currView=0;
 		}
-		else if(System.Math.Abs(subViewCamera-subYahu)<System.Math.Abs(subViewCamera-subMenu) && 
-			System.Math.Abs(subViewCamera-subYahu)<System.Math.Abs(subViewCamera-subDisValues) &&
-			System.Math.Abs(subViewCamera-subYahu)<System.Math.Abs(subViewCamera-subGerMan) &&
-			System.Math.Abs(subViewCamera-subYahu)<System.Math.Abs(subViewCamera-subSport)) {
+		else if(System.Math.Abs(subViewCamera-subChina)<System.Math.Abs(subViewCamera-subWorld) && 
+			System.Math.Abs(subViewCamera-subChina)<System.Math.Abs(subViewCamera-subIndia) &&
+			System.Math.Abs(subViewCamera-subChina)<System.Math.Abs(subViewCamera-subGerMan) &&
+			System.Math.Abs(subViewCamera-subChina)<System.Math.Abs(subViewCamera-subAmerica)) {
 				currView=1;
 		}
-		else if(System.Math.Abs(subViewCamera-subDisValues)<System.Math.Abs(subViewCamera-subMenu) && 
-			System.Math.Abs(subViewCamera-subDisValues)<System.Math.Abs(subViewCamera-subYahu) &&
-			System.Math.Abs(subViewCamera-subDisValues)<System.Math.Abs(subViewCamera-subGerMan) &&
-			System.Math.Abs(subViewCamera-subDisValues)<System.Math.Abs(subViewCamera-subSport)) {
+		else if(System.Math.Abs(subViewCamera-subIndia)<System.Math.Abs(subViewCamera-subWorld) && 
+			System.Math.Abs(subViewCamera-subIndia)<System.Math.Abs(subViewCamera-subChina) &&
+			System.Math.Abs(subViewCamera-subIndia)<System.Math.Abs(subViewCamera-subGerMan) &&
+			System.Math.Abs(subViewCamera-subIndia)<System.Math.Abs(subViewCamera-subAmerica)) {
 				currView=2;
 		}
-		else if(System.Math.Abs(subViewCamera-subGerMan)<System.Math.Abs(subViewCamera-subMenu) && 
-			System.Math.Abs(subViewCamera-subGerMan)<System.Math.Abs(subViewCamera-subYahu) &&
-			System.Math.Abs(subViewCamera-subGerMan)<System.Math.Abs(subViewCamera-subDisValues) &&
-			System.Math.Abs(subViewCamera-subGerMan)<System.Math.Abs(subViewCamera-subSport)) {
+		else if(System.Math.Abs(subViewCamera-subGerMan)<System.Math.Abs(subViewCamera-subWorld) && 
+			System.Math.Abs(subViewCamera-subGerMan)<System.Math.Abs(subViewCamera-subChina) &&
+			System.Math.Abs(subViewCamera-subGerMan)<System.Math.Abs(subViewCamera-subIndia) &&
+			System.Math.Abs(subViewCamera-subGerMan)<System.Math.Abs(subViewCamera-subAmerica)) {
 				currView=3;
 		}
-		else if(System.Math.Abs(subViewCamera-subSport)<System.Math.Abs(subViewCamera-subMenu) && 
-			System.Math.Abs(subViewCamera-subSport)<System.Math.Abs(subViewCamera-subYahu) &&
-			System.Math.Abs(subViewCamera-subSport)<System.Math.Abs(subViewCamera-subGerMan) &&
-			System.Math.Abs(subViewCamera-subSport)<System.Math.Abs(subViewCamera-subDisValues)) {
+		else if(System.Math.Abs(subViewCamera-subAmerica)<System.Math.Abs(subViewCamera-subWorld) && 
+			System.Math.Abs(subViewCamera-subAmerica)<System.Math.Abs(subViewCamera-subChina) &&
+			System.Math.Abs(subViewCamera-subAmerica)<System.Math.Abs(subViewCamera-subGerMan) &&
+			System.Math.Abs(subViewCamera-subAmerica)<System.Math.Abs(subViewCamera-subIndia)) {
 				currView=4;
 		}
 		else {
